@@ -34,7 +34,7 @@ public static class PublicApiCatalog
 
     public static IReadOnlyList<PublicComponentInfo> Search(
         IEnumerable<PublicComponentInfo> components,
-        string query)
+        string? query)
     {
         ArgumentNullException.ThrowIfNull(components);
 
