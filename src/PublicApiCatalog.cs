@@ -22,7 +22,7 @@ public static class PublicApiCatalog
     {
         return typeof(Button).Assembly.GetExportedTypes()
             .Where(type => typeof(IComponent).IsAssignableFrom(type))
-            .Where(type => type is not null && !type.IsAbstract && !type.IsNested)
+            .Where(type => !type.IsAbstract && !type.IsNested)
             .Select(type => new PublicComponentInfo(
                 DisplayName(type),
                 type.FullName ?? type.Name,
